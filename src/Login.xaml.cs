@@ -1,0 +1,662 @@
+using System;
+using System.Text;
+using System.Net;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Documents;
+using System.Windows.Input;
+using System.Diagnostics;
+using System.IO;
+using Microsoft.Win32;
+using Newtonsoft.Json.Linq;
+using System.Security.Principal;
+using CATools;
+using System.Security.AccessControl;
+using DrugSupervise.AppCode;
+using DrugSupervise.Entity;
+using System.ComponentModel;
+using DrugSupervise.Entity.Models.Login;
+using DrugSupervise.BLL;
+using DrugSupervise.Core;
+using Newtonsoft.Json;
+using System.Data;
+using DrugSupervise.Entity.Models;
+
+namespace DrugSupervise
+{
+    /// <summary>
+    /// Login.xaml 的交互逻辑
+    /// </summary>
+    public partial class Login : Window
+    {
+        private BackgroundWorker bgWorker = null;
+        CAManagedDll caLoginCheck = new CAManagedDll();
+        ReturnResult rr = new ReturnResult();
+        /// <summary>
+        /// 不允许登录
+        /// </summary>
+        private bool IsDenyLogin = false;
+        public Login()
+        {
+            InitializeComponent();
+
+            Title = Constant.GetTile("登录 - Ver" + Constant.SoftVersion);
+            
+		}
+        private void Window_Loaded(object sender, RoutedEventArgs e)
+        {
+            txtCardPassword.Focus();
+            cbAutoRun.IsChecked = IniHelper.Instance.GetBool("public", "IsAutoRun");
+            cbRememberPassword.IsChecked = IniHelper.Instance.GetBool("public", "IsRememberPassword");
+
+            if (cbRememberPassword.IsChecked.Value)
+            {
+                txtCardPassword.Password = IniHelper.Instance.GetString("public", "UserPassword");
+            }
+        }
+        private void txtCardPassword_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (Keyboard.IsKeyDown(Key.Return))
+            {
+                Submit_Click(null, null);
+            }
+        }
+        private void Submit_Click(object sender, RoutedEventArgs e)
+        {
+            if (Submit.Content.ToString() != "登录") return;
+
+            this.Cursor = Cursors.Wait;
+
+            bgWorker = new BackgroundWorker();
+            bgWorker.WorkerReportsProgress = true;
+
+            bgWorker.DoWork += new DoWorkEventHandler(bgWorker_DoWork);
+            bgWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(bgWorker_Completed);
+
+            bgWorker.RunWorkerAsync();
+
+            Submit.Content = "正在登录...";
+        }
+        private void bgWorker_DoWork(object sender, DoWorkEventArgs e)
+        {
+            if (Constant.IsDebug)
+            {
+                IsloginSucceed = LoginMethed1();
+            }
+            else
+            {
+                IsloginSucceed = LoginMethed2();
+            }
+        }
+
+        /// <summary>
+        /// 登录是否成功
+        /// </summary>
+        private bool IsloginSucceed = false;
+        private string errMessage = "";
+        private string msg = "";
+        private string urlplatform = Setting.SSOLoginUrl;
+        private string urlCenter = Setting.ServerUrl;
+        private string urlCookie = Setting.SSOLoginUrl;
+        private void bgWorker_Completed(object sender, RunWorkerCompletedEventArgs e)
+        {
+            this.Cursor = Cursors.Arrow;
+            if (IsloginSucceed)
+            {
+                bool isAutoRun = cbAutoRun.IsChecked.Value;
+                if (IniHelper.Instance.GetBool("public", "IsAutoRun") != isAutoRun)
+                {
+                    this.SetAutoRun(Process.GetCurrentProcess().MainModule.FileName, isAutoRun);
+                }
+                IniHelper.Instance.SetValue("public", "IsAutoRun", isAutoRun);
+
+                bool isRemember = cbRememberPassword.IsChecked.Value;
+                if (!isRemember)
+                {
+                    IniHelper.Instance.SetValue("public", "UserPassword", "");
+                }
+                else
+                {
+                    IniHelper.Instance.SetValue("public", "UserPassword", txtCardPassword.Password);
+                }
+                IniHelper.Instance.SetValue("public", "IsRememberPassword", isRemember);
+
+                if (Constant.InterfaceType == "0")
+                {
+                    Constant.ResetDataConfig();
+                }
+
+                this.DialogResult = true;
+                this.Close();
+            }
+            else
+            {
+                Submit.Content = "登录";
+                MessageBox.Show(errMessage, "提示");
+
+                if (IsDenyLogin)
+                {
+                    this.DialogResult = false;
+                    this.Close();
+                }
+            }
+        }
+
+        #region 登陆 CA
+        private string lockObj = "locked";
+        private bool LoginMethed1()
+        {
+            string pwd;
+            string text2;
+            int ret;
+            string clientHelloStr2;
+            bool f = true;
+            if (string.IsNullOrEmpty(txtCardPassword.Password.Trim()))
+            {
+                errMessage = "请输入密码！";
+                f = false;
+            }
+            else
+            {
+                try
+                {
+                    lock (lockObj)
+                    {
+                        pwd = txtCardPassword.Password.Trim();
+                        msg = "pwd:" + pwd;
+                        ret = 0;
+                        if (ret == 0)
+                        {
+                            text2 = "";
+
+                            try
+                            {
+                                text2 = "210039659";
+                                if (!string.IsNullOrEmpty(text2) && text2.Length >= 9)
+                                {
+                                    text2 = text2.Substring(0, 9);
+                                }
+                                msg += "  text2:" + text2;
+                            }
+                            catch (Exception ex)
+                            {
+                                errMessage = "未插证书或其它错误。错误信息：" + ex.Message;
+                                f = false;
+                                return f;
+                            }
+
+                            clientHelloStr2 = "";
+                            msg += "  clientHelloStr2:" + clientHelloStr2;
+                            string text3 = sendWorkFlag();
+                            msg += "  text3:" + text3;
+                            string[] array = text3.Split(';');
+                            String ssoResult = "";
+                            if (array[1].StartsWith("true"))
+                            {
+                                String clientHelloResult = sendHello(clientHelloStr2);
+                                msg += "  text4:" + clientHelloResult;
+
+                                clientHelloResult = clientHelloResult.ToUpper();
+                                String[] strList2 = clientHelloResult.Split(':');
+
+                                String text5 = strList2[2];
+                                String text6_1 = strList2[4];
+                            }
+                            else
+                            {
+                                ssoResult = sendSSO(array[0], text2);
+                                msg += "  text6-2:" + ssoResult;
+                            }
+
+                            if (!string.IsNullOrEmpty(ssoResult))
+                            {
+                                int length = ssoResult.LastIndexOf(";") + 1;
+
+                                errMessage = ssoResult.Substring(length, ssoResult.Length - length);
+
+                                if (string.IsNullOrEmpty(errMessage))
+                                {
+                                    errMessage = "登录异常。错误码：" + ssoResult;
+                                }
+                                f = false;
+                            }
+                            else
+                            {
+                                string text7 = sendTicket();
+                                msg += "  text7:" + text7;
+                                if (text7.ToUpper() == "OK")
+                                {
+                                    rr = new ReturnResult();
+                                    #region login interface
+                                    Setting.StatisticsLoginTime.loginInterface_time = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                                    Setting.LoginInterfaceServiceObj = Common.GetEntity<LoginInterfaceServiceObj>(new LoginInterfaceService { entSeqNo = "" }, ref rr);
+                                    if (rr.retCode != "0")
+                                    {
+                                        errMessage = "登录获取信息失败。错误码：" + rr.retCode + "\r\n" + rr.retMessage;
+                                        f = false;
+                                        return f;
+                                    }
+                                    #endregion
+                                    #region user info
+
+                                    SynUserResponse synUserResponse = Setting.LoginInterfaceServiceObj.synUserResponse;
+                                    if (rr.retCode != "0")
+                                    {
+                                        errMessage = "登录获取信息失败。错误码：" + rr.retCode;
+                                        f = false;
+                                        return f;
+                                    }
+
+                                    if (rr.retCode == "0" && synUserResponse != null)
+                                    {
+                                        DrugSupervise.Entity.Models.EntInfo.QueryEntInfoService query = new DrugSupervise.Entity.Models.EntInfo.QueryEntInfoService();
+                                        query.entSeqNo = synUserResponse.UserEntInfoId;
+                                        query.refEntSeqNo = synUserResponse.RefEntSeqNo;
+
+                                        //EntSeqType  企业类型
+                                        Setting.EntSeqType =
+                                            !string.IsNullOrEmpty(synUserResponse.authEntName) && !string.IsNullOrEmpty(synUserResponse.authRefSeqNo)
+                                            ? EntType.全部被授权企业.ToString()
+                                            : synUserResponse.EntType == "1" ? EntType.生产企业.ToString() : synUserResponse.EntType == "2" ? EntType.批发企业.ToString() : synUserResponse.EntType == "3" ? EntType.医疗卫生机构.ToString() : synUserResponse.EntType == "4" ? EntType.零售企业.ToString() : synUserResponse.EntType == "5" ? EntType.物流企业.ToString() : "";
+
+                                        if (synUserResponse.EntType != "4")
+                                        {
+                                            errMessage = "此软件只支持零售企业登陆";
+                                            IsDenyLogin = true;
+                                            f = false;
+                                            return f;
+                                        }
+
+                                        //EntSeqName  企业名称
+                                        Constant.UserName = synUserResponse.OrgName;
+                                        SysDataSetting.EntType = Setting.EntSeqType;
+                                        Setting.SysPassword = pwd;
+                                        Setting.RefEntSeqNo = synUserResponse.RefEntSeqNo;
+                                        Setting.EntSeqNo = synUserResponse.UserEntInfoId;
+                                        Setting.EntSeqName = synUserResponse.OrgName;
+                                        Setting.AuthRefEntSeqNo = synUserResponse.authRefSeqNo;
+                                        Setting.AuthEntSeqNo = synUserResponse.authEntId;
+                                        Setting.AuthEntSeqName = synUserResponse.authEntName;
+                                        Setting.OperIcCode = synUserResponse.IcCode;
+                                        Setting.OperUserName = synUserResponse.UserName;
+                                        Setting.DictRegionCode = synUserResponse.dictRegionCode;
+                                        Setting.StatisticsLoginTime.login_ic_code = synUserResponse.IcCode;
+                                        Setting.InterfaceSafes = Setting.LoginInterfaceServiceObj.queryInterfaceSafeConfigResponse.interfaceSafeConfigTypes;
+
+                                    }
+                                    #endregion
+
+                                    f = true;
+                                }
+                                else
+                                {
+                                    errMessage = "登录获取信息失败。错误信息：" + text7;
+                                    f = false;
+                                }
+                            }
+                        }
+                        else
+                        {
+                            errMessage = "密码错误或登录异常。错误码：" + ret;
+                            f = false;
+                        }
+                    }
+                }
+                catch (WebException ex_1)
+                {
+                    errMessage = "连接服务器错误，请联系技术支持。" + ex_1.Message;
+                    f = false;
+                }
+                catch (Exception ex2)
+                {
+                    errMessage = "登陆出现其它异常，请联系技术支持。" + ex2.Message;
+                    f = false;
+                }
+            }
+            return f;
+        }
+        #endregion
+
+        #region login 加密狗
+        /// <summary>
+        /// 加密狗登录
+        /// </summary>
+        /// <returns></returns>
+        private bool LoginMethed2()
+        {
+            int num = caLoginCheck.Open();
+            if (num == 0)
+            {
+                caLoginCheck.Close();
+            }
+            else
+            {
+                errMessage = "请插入加密狗！";
+                return false;
+            }
+
+
+            if (string.IsNullOrEmpty(txtCardPassword.Password.Trim()))
+            {
+                errMessage = "请输入密码！";
+                return false;
+            }
+            else
+            {
+                try
+                {
+                    CAManagedDll cAManagedDll = new CAManagedDll();
+                    cAManagedDll.Open();
+                    string workFlag;
+                    workFlag = txtCardPassword.Password.Trim();
+
+                    num = cAManagedDll.Login(workFlag);
+                    if (num != 0)
+                    {
+                        errMessage = "密码错误或登录异常。错误码：" + num;
+                        return false;
+                    }
+                    string text3 = "";
+                    try
+                    {
+                        text3 = cAManagedDll.GetCertInfoStr(70);
+
+                        if (!string.IsNullOrEmpty(text3) && text3.Length >= 9)
+                        {
+                            text3 = text3.Substring(0, 9);
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        errMessage = "未插加密狗或其它错误。错误信息：" + ex.Message;
+                        return false;
+                    }
+                    string[] array = sendWorkFlag().Split(';');
+
+                    String text5 = "";
+                    if (array[1].StartsWith("true"))//IsUseCa
+                    {
+                        String text4 = cAManagedDll.GetClientHelloStr();
+                        String[] strList2 = sendHello(text4).ToUpper().Split(':');
+                        text5 = cAManagedDll.GetClientAuthStr(strList2[2]);
+                        text3 = sendSSO(array[0], text5, strList2[4]);
+                    }
+                    else
+                    {
+                        
+                        text3 = sendSSO(array[0], text3);
+                    }
+
+                    if (!string.IsNullOrEmpty(text3))
+                    {
+                        int length = text3.LastIndexOf(";") + 1;
+
+                        errMessage = text3.Substring(length, text3.Length - length);
+
+                        if (string.IsNullOrEmpty(errMessage))
+                        {
+                            errMessage = "登录异常。错误码：" + text3;
+                        }
+                        return false;
+                    }
+
+                    string text4_ = sendTicket();
+                    if (text4_.ToUpper() != "OK")
+                    {
+                        errMessage = "登录获取信息失败。错误信息：" + text4_;
+                        return false;
+                    }
+                    #region query interface
+
+                    rr = new ReturnResult();
+                    #region login interface
+                    Setting.StatisticsLoginTime.loginInterface_time = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                    Setting.LoginInterfaceServiceObj = Common.GetEntity<LoginInterfaceServiceObj>(new LoginInterfaceService { entSeqNo = "" }, ref rr);
+                    if (rr.retCode != "0")
+                    {
+                        errMessage = "登录获取信息失败。错误码：" + rr.retCode + "\r\n" + rr.retMessage;
+                        return false;
+                    }
+                    #endregion
+                    #region user info
+
+                    SynUserResponse synUserResponse = Setting.LoginInterfaceServiceObj.synUserResponse;
+                    if (rr.retCode != "0")
+                    {
+                        errMessage = "登录获取信息失败。错误码：" + rr.retCode;
+                        return false;
+                    }
+
+                    if (rr.retCode == "0" && synUserResponse != null)
+                    {
+                        Setting.EntSeqType = !string.IsNullOrEmpty(synUserResponse.authEntName) && !string.IsNullOrEmpty(synUserResponse.authRefSeqNo)
+                            ? EntType.全部被授权企业.ToString()
+                            : synUserResponse.EntType == "1" ? EntType.生产企业.ToString() : synUserResponse.EntType == "2" ? EntType.批发企业.ToString() : synUserResponse.EntType == "3" ? EntType.医疗卫生机构.ToString() : synUserResponse.EntType == "4" ? EntType.零售企业.ToString() : synUserResponse.EntType == "5" ? EntType.物流企业.ToString() : "";
+
+                        if (synUserResponse.EntType != "4")
+                        {
+                            errMessage = "此软件只支持零售企业登陆";
+                            IsDenyLogin = true;
+                            return false;
+                        }
+
+                        Constant.UserName = synUserResponse.OrgName;
+                        SysDataSetting.DBName = "xxxx";
+                        SysDataSetting.EntType = Setting.EntSeqType;
+                        Setting.SysPassword = workFlag;
+                        Setting.RefEntSeqNo = synUserResponse.RefEntSeqNo;
+                        Setting.EntSeqNo = synUserResponse.UserEntInfoId;
+                        Setting.EntSeqName = synUserResponse.OrgName;
+                        Setting.AuthRefEntSeqNo = synUserResponse.authRefSeqNo;
+                        Setting.AuthEntSeqNo = synUserResponse.authEntId;
+                        Setting.AuthEntSeqName = synUserResponse.authEntName;
+                        Setting.OperIcCode = synUserResponse.IcCode;
+                        Setting.OperUserName = synUserResponse.UserName;
+                        Setting.DictRegionCode = synUserResponse.dictRegionCode;
+
+                        Setting.StatisticsLoginTime.login_ic_code = synUserResponse.IcCode;
+                        Setting.InterfaceSafes = Setting.LoginInterfaceServiceObj.queryInterfaceSafeConfigResponse.interfaceSafeConfigTypes;
+                    }
+
+                    #endregion
+                    #endregion
+                    cAManagedDll.LoginOut();
+                    cAManagedDll.Close();
+                    return true;
+                }
+                catch (WebException ex)
+                {
+                    errMessage = "连接服务器错误，请联系技术支持。" + ex.Message;
+                    return false;
+                }
+                catch (Exception ex)
+                {
+                    errMessage = "登陆出现其它异常，请联系技术支持。" + ex.Message;
+                    return false;
+                }
+            }
+        }
+        #endregion
+
+        #region 同步
+        /// <summary>
+        /// 用户登录
+        /// </summary>
+        /// <returns></returns>
+        private string sendWorkFlag()
+        {
+
+            string encServerstr = urlCenter.Replace(":", "%3A").Replace("/", "%2F");
+            string urlstr = urlplatform + "login?isCS=true&service=" + encServerstr + "ssoAction!getUserInfo.action";
+            string strUnew = "";
+            HttpWebRequest unewrequest = (HttpWebRequest)HttpWebRequest.Create(urlstr);
+            unewrequest.Method = "GET";
+            unewrequest.CookieContainer = new CookieContainer();
+            cookie = unewrequest.CookieContainer;
+            HttpWebResponse unewresponse = (HttpWebResponse)unewrequest.GetResponse();
+            StreamReader unewsr = new StreamReader(unewresponse.GetResponseStream());
+            strUnew = unewsr.ReadToEnd();
+            unewsr.Close();
+            unewresponse.Close();
+            return strUnew;
+        }
+
+        /// <summary>
+        /// 第二步
+        /// </summary>
+        /// <param name="flag"></param>
+        /// <param name="deviceno"></param>
+        /// <returns></returns>
+        private string sendSSO(string flag, string deviceno)
+        {
+            Constant.UserID = deviceno + ".top";
+            string encServerstr = urlCenter.Replace(":", "%3A").Replace("/", "%2F");
+            string urlreq = urlplatform + "login?isCS=true&service=" + encServerstr + "ssoAction!getUserInfo.action&deviceNo=" + deviceno + "&execution=" + flag + "&_eventId=submit";
+            string strrloc = "";
+            HttpWebRequest reqloc = (HttpWebRequest)HttpWebRequest.Create(urlreq);
+            reqloc.AllowAutoRedirect = false;
+            reqloc.Method = "GET";
+            reqloc.CookieContainer = cookie;
+            HttpWebResponse resp = (HttpWebResponse)reqloc.GetResponse();
+            StreamReader sloc = new StreamReader(resp.GetResponseStream());
+            strrloc = sloc.ReadToEnd();
+            sloc.Close();
+            resp.Close();
+            CookieCollection cs = cookie.GetCookies(new Uri(urlplatform));
+            for (int i = 0; i < cs.Count; i++)
+            {
+                if (cs[i].Name == "JSESSIONID" || cs[i].Name == "CASTGC")
+                {
+                    ServerCookie.ssosessionID = cs[i].Value;
+                }
+            }
+            return strrloc;       
+        }
+
+        /// <summary>
+        /// 第三步
+        /// </summary>
+        /// <returns></returns>
+        private string sendTicket()
+        {
+            string address = urlCenter + "ssoAction!getUserInfo.action?clientType=4";
+            string str = "";
+            HttpWebRequest req = (HttpWebRequest)HttpWebRequest.Create(address);
+            req.Method = "GET";
+            req.CookieContainer = cookie;
+            HttpWebResponse response = (HttpWebResponse)req.GetResponse();
+            response.Close();
+            CookieCollection cs = cookie.GetCookies(new Uri(urlCenter));
+            for (int i = 0; i < cs.Count; i++)
+            {
+                if (cs[i].Name == "JSESSIONID")
+                {
+                    ServerCookie.ticketsessionID = cs[i].Value;
+                }
+            }
+            ServerCookie.Scookie = cookie;
+            return response.StatusCode.ToString();
+
+        }
+
+        /// <summary>
+        /// 第一步 密钥协商
+        /// </summary>
+        /// <param name="hello"></param>
+        /// <returns></returns>
+        private string sendHello(string hello)
+        {
+            string urlstr = urlplatform + "verify.jsp";
+            string postData = "type=CLIENT-HELLO&clientHello=" + hello;
+            byte[] byteData = System.Text.Encoding.UTF8.GetBytes(postData);
+            HttpWebRequest wbreq = (HttpWebRequest)HttpWebRequest.Create(urlstr);
+            wbreq.Method = "POST";
+            wbreq.CookieContainer = cookie;
+            wbreq.ContentLength = byteData.Length;
+            wbreq.ContentType = "application/x-www-form-urlencoded";
+            wbreq.Timeout = 5 * 60 * 1000;
+            Stream outStream = wbreq.GetRequestStream();
+            outStream.Write(byteData, 0, byteData.Length);
+            outStream.Close();
+            HttpWebResponse wbresponse = (HttpWebResponse)wbreq.GetResponse();
+            StreamReader sr = new StreamReader(wbresponse.GetResponseStream());
+            String backstr = sr.ReadToEnd();
+            sr.Close();
+            wbresponse.Close();
+            return backstr;
+        }
+
+        /// <summary>
+        /// 第二步 密文认证
+        /// </summary>
+        /// <param name="flag"></param>
+        /// <param name="clientAuth"></param>
+        /// <param name="serverRandom"></param>
+        /// <returns></returns>
+        private string sendSSO(string flag, string clientAuth, string serverRandom)
+        {
+
+            string urlreq = urlplatform + "login?clientAuthCode=" + clientAuth + "&serverRandom=" + serverRandom.ToLower() + "&execution=" + flag + "&_eventId=submit";
+            Uri _url = new Uri(urlreq);
+            HttpWebRequest reqloc = (HttpWebRequest)HttpWebRequest.Create(_url);
+            reqloc.Method = "GET";
+            reqloc.CookieContainer = cookie;
+            HttpWebResponse resp = (HttpWebResponse)reqloc.GetResponse();
+            StreamReader sloc = new StreamReader(resp.GetResponseStream());
+            String strrloc = sloc.ReadToEnd();
+            sloc.Close();
+            resp.Close();
+            return strrloc;
+
+        }
+
+        //Cookie
+        static CookieContainer cookie = null;
+        #endregion
+        private void SetAutoRun(string fileName, bool isAutoRun)
+        {
+            RegistryKey reg = null;
+            try
+            {
+                if (!System.IO.File.Exists(fileName))
+                {
+                    return;
+                }
+                string name = fileName.Substring(fileName.LastIndexOf(@"\") + 1);
+                reg = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true);
+                if (reg == null)
+                {
+                    reg = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run");
+                }
+                if (isAutoRun)
+                {
+                    reg.SetValue(name, fileName);
+                }
+                else
+                {
+                    reg.DeleteValue(name, false);
+
+                }
+            }
+            catch (Exception e)
+            {
+                throw new Exception(e.ToString());
+            }
+            finally
+            {
+                if (reg != null)
+                {
+                    reg.Close();
+                }
+            }
+        }     
+
+        private void Window_KeyDown(object sender, KeyEventArgs e)
+        {
+            if ((e.KeyboardDevice.Modifiers & ModifierKeys.Control) == ModifierKeys.Control && e.Key == Key.S)
+            {
+                Constant.GetDrugSuperviseFile();
+            }
+        }     
+    }
+}

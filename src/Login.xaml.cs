@@ -229,7 +229,7 @@ namespace DrugSupervise
                                     rr = new ReturnResult();
                                     #region login interface
                                     Setting.StatisticsLoginTime.loginInterface_time = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-                                    Setting.LoginInterfaceServiceObj = Common.GetEntity<LoginInterfaceServiceObj>(new LoginInterfaceService { entSeqNo = "" }, ref rr);
+                                    Setting.LoginInterfaceServiceObj = DrugSupervise.BLL.Common.GetEntity<LoginInterfaceServiceObj>(new LoginInterfaceService { entSeqNo = "" }, ref rr);
                                     if (rr.retCode != "0")
                                     {
                                         errMessage = "登录获取信息失败。错误码：" + rr.retCode + "\r\n" + rr.retMessage;
@@ -411,7 +411,7 @@ namespace DrugSupervise
                     rr = new ReturnResult();
                     #region login interface
                     Setting.StatisticsLoginTime.loginInterface_time = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-                    Setting.LoginInterfaceServiceObj = Common.GetEntity<LoginInterfaceServiceObj>(new LoginInterfaceService { entSeqNo = "" }, ref rr);
+                    Setting.LoginInterfaceServiceObj = DrugSupervise.BLL.Common.GetEntity<LoginInterfaceServiceObj>(new LoginInterfaceService { entSeqNo = "" }, ref rr);
                     if (rr.retCode != "0")
                     {
                         errMessage = "登录获取信息失败。错误码：" + rr.retCode + "\r\n" + rr.retMessage;

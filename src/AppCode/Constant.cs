@@ -172,9 +172,12 @@ namespace DrugSupervise.AppCode
             {
                 // Overwritten on every call with the folder found; write errors are ignored.
                 string logFile = AppDomain.CurrentDomain.BaseDirectory + @"\DrugSuperviseFile.txt";
-                StreamWriter sr = new StreamWriter(logFile, false, Encoding.GetEncoding("UTF-8"));
-                sr.WriteLine(Path.GetDirectoryName(appDir));
-                sr.Close();
+                // Disposed even when no exe was found and GetDirectoryName throws, so the file is
+                // not left open against the next call.
+                using (StreamWriter sr = new StreamWriter(logFile, false, Encoding.GetEncoding("UTF-8")))
+                {
+                    sr.WriteLine(Path.GetDirectoryName(appDir));
+                }
             }
             catch { }
 

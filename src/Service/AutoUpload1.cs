@@ -24,19 +24,18 @@ namespace DrugSupervise.Service
     {
         #region 定义
         /// <summary>
-        /// Filled only by QueryBatchCodeInfo and only ever appended to in this class, never
-        /// cleared. Every upload sends whatever has gathered here, so one instance should serve one
-        /// bill, or codes from an earlier bill travel with the next.
+        /// Filled only by QueryBatchCodeInfo, which empties it first, so every upload sends the
+        /// products of its own bill's code query.
         /// </summary>
         private List<PhysicInfo> physicInfoList = new List<PhysicInfo>();
         /// <summary>
-        /// Holds every queried code, failing ones included. Each upload reaches its bill only when
-        /// its own query reported no failure.
+        /// Holds every code of the last query, failing ones included. An upload reaches its bill
+        /// only when that query reported no failure.
         /// </summary>
         private List<CodeInfo> codeInfoList = new List<CodeInfo>();
 
         /// <summary>
-        /// Keeps its previous value, initially empty, when no product in a query has status "0".
+        /// Reset to empty by each query; stays empty when no product in it has status "0".
         /// </summary>
         private string physicType = "";
 
@@ -494,11 +493,15 @@ namespace DrugSupervise.Service
         /// Checks a comma-separated list of codes against the platform in one request and records
         /// the results in the instance fields. Returns "" when every code has status "0", a list of
         /// the failing codes when any does not, or the service message when the request itself
-        /// fails. Codes are recorded even when they fail, so the lists are already extended by the
-        /// time an error is returned.
+        /// fails. Each query starts from empty lists; codes are recorded even when they fail, so
+        /// the lists are already filled by the time an error is returned.
         /// </summary>
         public string QueryBatchCodeInfo(string CodeList)
         {
+            physicInfoList.Clear();
+            codeInfoList.Clear();
+            physicType = "";
+
             QueryBillScanCodeInfoListService queryBillScanCodeInfoListService = new QueryBillScanCodeInfoListService();
 
             queryBillScanCodeInfoListService.codes = CodeList;

@@ -38,6 +38,11 @@ namespace Platform
 
         public readonly HashSet<string> AcknowledgedNotices = new HashSet<string>();
 
+        /// <summary>
+        /// Users' IPs written through the IP service: userId, userName, ip.
+        /// </summary>
+        public readonly List<string[]> UserIPs = new List<string[]>();
+
         // Sign-on: the sign-on server's sessions (execution flag and server random), its tickets
         // (CASTGC to device) and the platform's sessions (JSESSIONID to device).
         private readonly Dictionary<string, string[]> ssoSessions = new Dictionary<string, string[]>();
@@ -346,9 +351,23 @@ namespace Platform
 
         #region IP服务
 
+        /// <summary>
+        /// GetString/GetUserInternetIP answers the caller's address; DoAction/WriteUserInternetIP
+        /// records userId, userName and ip. Anything else answers an error Result.
+        /// </summary>
         private string IpService(HttpListenerRequest request)
         {
-            return "";
+            string call = request.QueryString["method"] + "/" + request.QueryString["action"];
+            if (call == "GetString/GetUserInternetIP")
+            {
+                return request.RemoteEndPoint.Address.ToString();
+            }
+            if (call == "DoAction/WriteUserInternetIP")
+            {
+                UserIPs.Add(new[] { request.QueryString["userId"], request.QueryString["userName"], request.QueryString["ip"] });
+                return new JObject { ["Code"] = 1, ["Message"] = "成功" }.ToString(Formatting.None);
+            }
+            return new JObject { ["Code"] = 0, ["Message"] = "未知操作：" + call }.ToString(Formatting.None);
         }
 
         #endregion

@@ -326,14 +326,25 @@ namespace Platform
             {
                 return Reply("2", "单据校验值错误：" + billNo, null);
             }
-            if (Bills.ContainsKey(billNo))
+            if (!Keep(document.Root.Name.LocalName, billNo, document.Descendants("Code").Select(c => c.Value).ToList()))
             {
                 return Reply("3", "单据已上传：" + billNo, null);
             }
-            HeldBill bill = new HeldBill { Type = document.Root.Name.LocalName, BillNo = billNo, Codes = document.Descendants("Code").Select(c => c.Value).ToList() };
-            Bills[billNo] = bill;
-            Console.WriteLine("bill {0} {1}: {2}", bill.Type, bill.BillNo, string.Join(",", bill.Codes));
             return Reply("0", "上传成功", null);
+        }
+
+        /// <summary>
+        /// Keeps a bill and prints it; false when its bill no is held already.
+        /// </summary>
+        private bool Keep(string type, string billNo, List<string> codes)
+        {
+            if (Bills.ContainsKey(billNo))
+            {
+                return false;
+            }
+            Bills[billNo] = new HeldBill { Type = type, BillNo = billNo, Codes = codes };
+            Console.WriteLine("bill {0} {1}: {2}", type, billNo, string.Join(",", codes));
+            return true;
         }
 
         private static JObject Reply(string retCode, string retMessage, JObject retObj)
@@ -374,9 +385,80 @@ namespace Platform
 
         #region 本地库接口
 
+        /// <summary>
+        /// The native library's commands; success is retCode "100".
+        /// </summary>
         private string Flgsp(string tradecode, string body)
         {
-            return "";
+            JObject req;
+            try
+            {
+                req = body == "" ? new JObject() : JObject.Parse(body);
+            }
+            catch (JsonException)
+            {
+                return Native("400", "请求报文错误", null, null).ToString(Formatting.None);
+            }
+            return Native(tradecode, req).ToString(Formatting.None);
+        }
+
+        private JObject Native(string tradecode, JObject req)
+        {
+            switch (tradecode)
+            {
+                case "SetSystemCode":
+                    return string.IsNullOrEmpty((string)req["systemCode"]) ? Native("401", "缺少系统编码", null, null) : Native("100", "成功", null, null);
+                case "QueryDrugCodeEntireInfo":
+                    {
+                        JObject drug = FindDrug((string)req["drugCode"]);
+                        if (drug == null)
+                        {
+                            return Native("201", "追溯码不存在：" + req["drugCode"], null, null);
+                        }
+                        return Native("100", "成功", "retObj", new JObject
+                        {
+                            ["physicName"] = drug["drugPhysicName"],
+                            ["packageSpec"] = drug["pkgSpec"],
+                            ["produceEntName"] = drug["entName"],
+                            ["approvalNo"] = drug["authorizedNo"],
+                            ["propertys"] = new JArray(new JObject
+                            {
+                                ["produceBatchNo"] = drug["productBatchNo"],
+                                ["produceDate"] = drug["productDateStr"],
+                                ["validEndDate"] = drug["exprieDate"]
+                            })
+                        });
+                    }
+                case "QueryMyEntPartner":
+                    return Native("100", "成功", "resObj", new JObject { ["entPartnerList"] = data["partners"] });
+                case "uploadInOutBillBarcode":
+                    {
+                        // {"billNo": ..., "billType": ..., "codeList": [codes]}
+                        string billNo = (string)req["billNo"];
+                        List<string> codes = req["codeList"]?.Values<string>().ToList();
+                        if (string.IsNullOrEmpty(billNo) || codes == null || codes.Count == 0)
+                        {
+                            return Native("402", "单据号或追溯码为空", null, null);
+                        }
+                        string unknown = codes.FirstOrDefault(c => FindDrug(c) == null);
+                        if (unknown != null)
+                        {
+                            return Native("201", "追溯码不存在：" + unknown, null, null);
+                        }
+                        return Keep((string)req["billType"], billNo, codes) ? Native("100", "上传成功", null, null) : Native("403", "单据已上传：" + billNo, null, null);
+                    }
+            }
+            return Native("404", "未知接口：" + tradecode, null, null);
+        }
+
+        private static JObject Native(string retCode, string retMessage, string objName, JObject obj)
+        {
+            JObject reply = new JObject { ["retCode"] = retCode, ["retMessage"] = retMessage };
+            if (objName != null)
+            {
+                reply[objName] = obj;
+            }
+            return reply;
         }
 
         #endregion

@@ -81,6 +81,15 @@ namespace DrugSupervise.Tests
         }
 
         [Fact]
+        public void PlatformStopped_RequestFailsWithRetCodeOne()
+        {
+            platform.Dispose();
+
+            Assert.NotEqual("", Upload("102", "B1", Amoxicillin1));
+            Assert.Equal("1", upload.GetPartnerSeqNo("英特").retCode);
+        }
+
+        [Fact]
         public void GetPartnerSeqNo_HitAndMiss()
         {
             Assert.Equal("P33010102", upload.GetPartnerSeqNo("英特").retMessage);

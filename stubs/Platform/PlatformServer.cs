@@ -349,7 +349,7 @@ namespace Platform
 
         private static JObject Reply(string retCode, string retMessage, JObject retObj)
         {
-            return new JObject { ["retCode"] = retCode, ["retMessage"] = retMessage, ["retObj"] = retObj };
+            return Native(retCode, retMessage, "retObj", retObj);
         }
 
         private static string Md5(string source)

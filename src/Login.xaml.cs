@@ -36,6 +36,10 @@ namespace DrugSupervise
         /// 不允许登录
         /// </summary>
         private bool IsDenyLogin = false;
+        /// <summary>
+        /// 密码，登录前在界面线程读取
+        /// </summary>
+        private string cardPassword = "";
         public Login()
         {
             InitializeComponent();
@@ -73,6 +77,7 @@ namespace DrugSupervise
             bgWorker.DoWork += new DoWorkEventHandler(bgWorker_DoWork);
             bgWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(bgWorker_Completed);
 
+            cardPassword = txtCardPassword.Password;
             bgWorker.RunWorkerAsync();
 
             Submit.Content = "正在登录...";
@@ -132,6 +137,10 @@ namespace DrugSupervise
             else
             {
                 Submit.Content = "登录";
+                if (e.Error != null)
+                {
+                    errMessage = "登陆出现其它异常，请联系技术支持。" + e.Error.Message;
+                }
                 MessageBox.Show(errMessage, "提示");
 
                 if (IsDenyLogin)
@@ -151,7 +160,7 @@ namespace DrugSupervise
             int ret;
             string clientHelloStr2;
             bool f = true;
-            if (string.IsNullOrEmpty(txtCardPassword.Password.Trim()))
+            if (string.IsNullOrEmpty(cardPassword.Trim()))
             {
                 errMessage = "请输入密码！";
                 f = false;
@@ -162,7 +171,7 @@ namespace DrugSupervise
                 {
                     lock (lockObj)
                     {
-                        pwd = txtCardPassword.Password.Trim();
+                        pwd = cardPassword.Trim();
                         msg = "pwd:" + pwd;
                         ret = 0;
                         if (ret == 0)
@@ -336,19 +345,19 @@ namespace DrugSupervise
             }
 
 
-            if (string.IsNullOrEmpty(txtCardPassword.Password.Trim()))
+            if (string.IsNullOrEmpty(cardPassword.Trim()))
             {
                 errMessage = "请输入密码！";
                 return false;
             }
             else
             {
+                CAManagedDll cAManagedDll = new CAManagedDll();
                 try
                 {
-                    CAManagedDll cAManagedDll = new CAManagedDll();
                     cAManagedDll.Open();
                     string workFlag;
-                    workFlag = txtCardPassword.Password.Trim();
+                    workFlag = cardPassword.Trim();
 
                     num = cAManagedDll.Login(workFlag);
                     if (num != 0)
@@ -460,8 +469,6 @@ namespace DrugSupervise
 
                     #endregion
                     #endregion
-                    cAManagedDll.LoginOut();
-                    cAManagedDll.Close();
                     return true;
                 }
                 catch (WebException ex)
@@ -473,6 +480,11 @@ namespace DrugSupervise
                 {
                     errMessage = "登陆出现其它异常，请联系技术支持。" + ex.Message;
                     return false;
+                }
+                finally
+                {
+                    cAManagedDll.LoginOut();
+                    cAManagedDll.Close();
                 }
             }
         }
@@ -623,10 +635,10 @@ namespace DrugSupervise
                     return;
                 }
                 string name = fileName.Substring(fileName.LastIndexOf(@"\") + 1);
-                reg = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true);
+                reg = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true);
                 if (reg == null)
                 {
-                    reg = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run");
+                    reg = Registry.CurrentUser.CreateSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run");
                 }
                 if (isAutoRun)
                 {

@@ -63,9 +63,14 @@ namespace DrugSupervise.AppCode
         /// </summary>
         public static void ResetDataConfig()
         {
-            // data1.xml lives beside the located DrugSupervise.exe. If none is found the path is
-            // empty, which Path.GetDirectoryName rejects with an ArgumentException.
-            var dataConfigPath = Path.GetDirectoryName(GetDrugSuperviseFile()) + @"\data1.xml";
+            // data1.xml lives beside the located DrugSupervise.exe. If none is found there is no
+            // home page to reset.
+            string drugSuperviseFile = GetDrugSuperviseFile();
+            if (drugSuperviseFile == "")
+            {
+                return;
+            }
+            var dataConfigPath = Path.GetDirectoryName(drugSuperviseFile) + @"\data1.xml";
             DataConfig dataConfig = null;
             string dataConfigText = "";
             if (File.Exists(dataConfigPath))

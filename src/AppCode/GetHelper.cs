@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -99,7 +100,7 @@ namespace DrugSupervise.AppCode
       Dictionary<string, string> d = new Dictionary<string, string>();
       d.Add("userId", Constant.UserID);
       d.Add("userName", Constant.UserName);
-      d.Add("password", "<password>");
+      d.Add("password", ConfigurationManager.AppSettings["IpServicePassword"]);
       d.Add("ip", ip);
       return DoAction("WriteUserInternetIP", d);
     }
@@ -151,7 +152,9 @@ namespace DrugSupervise.AppCode
 
     public static int GetInt(string action, string param)
     {
-      return Convert.ToInt32(GetString(action, param));
+      int result;
+      int.TryParse(GetString(action, param), out result);
+      return result;
     }
 
     private static string GetMethod(string Method, string action, string param)
@@ -200,7 +203,7 @@ namespace DrugSupervise.AppCode
       StringBuilder str = new StringBuilder();
       foreach (var k in paramValues)
       {
-        str.Append('&').Append(k.Key).Append('=').Append(k.Value);
+        str.Append('&').Append(k.Key).Append('=').Append(WebUtility.UrlEncode(k.Value));
       }
 
       return str.ToString();

@@ -351,7 +351,7 @@ namespace DrugSupervise.Service
             tmpUploadInBillInfo.operIcName = Setting.OperUserName;
             tmpUploadInBillInfo.partnerIdPartner = "";
             tmpUploadInBillInfo.partnerIdRecv = ToCorpID;
-            tmpUploadInBillInfo.partnerIdSend = entity.ObjType.Event.Bill.CorpOrderID;
+            tmpUploadInBillInfo.partnerIdSend = Setting.RefEntSeqNo;
             tmpUploadInBillInfo.PartnerName = ToCorpName;
             tmpUploadInBillInfo.storeInOutDate = entity.ObjType.Event.Bill.ActDate;
             tmpUploadInBillInfo.note = entity.ObjType.Event.Bill.Comment;
@@ -458,7 +458,7 @@ namespace DrugSupervise.Service
             tmpUploadInBillInfo.operIcName = Setting.OperUserName;
             tmpUploadInBillInfo.partnerIdPartner = "";
             tmpUploadInBillInfo.partnerIdRecv = "";
-            tmpUploadInBillInfo.partnerIdSend = entity.ObjType.Event.Bill.CorpOrderID;
+            tmpUploadInBillInfo.partnerIdSend = Setting.RefEntSeqNo;
             // Customer_IDType is matched against the keys of Common.GetCardType. PartnerName
             // becomes that entry's value, a hyphen, then Customer_ID.
             tmpUploadInBillInfo.PartnerName = Common.GetCardType.FirstOrDefault(p => p.Key == Customer_IDType).Value.ToString() + "-" + Customer_ID;

@@ -57,6 +57,7 @@ namespace DrugSupervise.Tests
             Directory.CreateDirectory(Path.Combine(appDir, "empty"));
 
             Assert.Equal("", Constant.GetDrugSuperviseFile());
+            Constant.ResetDataConfig();
         }
 
         [Fact]

@@ -45,6 +45,7 @@ namespace DrugSupervise.Tests
             Assert.Equal("网络不通", result.Message);
             Assert.Equal(0, result.Code);
             Assert.Equal("", GetHelper.GetString("GetUserInternetIP", ""));
+            Assert.Equal(0, GetHelper.GetInt("GetUserInternetIP", ""));
         }
     }
 }

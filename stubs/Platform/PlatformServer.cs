@@ -281,10 +281,11 @@ namespace Platform
             {
                 JObject drug = FindDrug(codes[i]);
                 JToken entry = drug?["codes"].First(c => (string)c["code"] == codes[i]);
+                string drugId = drug == null ? "" : (string)drug["drugId"];
                 JArray list;
-                if (!lists.TryGetValue(drug == null ? "" : (string)drug["drugId"], out list))
+                if (!lists.TryGetValue(drugId, out list))
                 {
-                    lists[drug == null ? "" : (string)drug["drugId"]] = list = new JArray();
+                    lists[drugId] = list = new JArray();
                     groups.Add(new JObject { ["codeList"] = list, ["codeProduceInfo"] = drug == null ? null : Product(drug) });
                 }
                 list.Add(new JObject

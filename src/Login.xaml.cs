@@ -44,7 +44,7 @@ namespace DrugSupervise
         {
             InitializeComponent();
 
-            Title = Constant.GetTile("登录 - Ver" + Constant.SoftVersion);
+            Title = Constant.GetTitle("登录 - Ver" + Constant.SoftVersion);
             
 		}
         private void Window_Loaded(object sender, RoutedEventArgs e)

@@ -44,7 +44,7 @@ namespace DrugSupervise.AppCode
         /// 获取Title
         /// </summary>
         /// <param name="title"></param>
-        public static string GetTile(string title)
+        public static string GetTitle(string title)
         {
             // Null and empty titles both give just the software name; otherwise the result is
             // "name - title".

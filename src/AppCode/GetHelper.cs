@@ -19,7 +19,7 @@ namespace DrugSupervise.AppCode
     public static string GetInternetIP()
     {
      
-      string str = GeIP_selreza();
+      string str = GetIP_selreza();
       if (str == "")
       {
         str = GetIP_belraria();
@@ -39,7 +39,7 @@ namespace DrugSupervise.AppCode
 
     }
   
-    public static string GeIP_selreza()
+    public static string GetIP_selreza()
     {
       return GetString("GetUserInternetIP", "");
     }

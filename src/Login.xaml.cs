@@ -86,18 +86,18 @@ namespace DrugSupervise
         {
             if (Constant.IsDebug)
             {
-                IsloginSucceed = LoginMethed1();
+                IsLoginSucceed = LoginInDebug();
             }
             else
             {
-                IsloginSucceed = LoginMethed2();
+                IsLoginSucceed = LoginByDongle();
             }
         }
 
         /// <summary>
         /// 登录是否成功
         /// </summary>
-        private bool IsloginSucceed = false;
+        private bool IsLoginSucceed = false;
         private string errMessage = "";
         private string msg = "";
         private string urlplatform = Setting.SSOLoginUrl;
@@ -106,7 +106,7 @@ namespace DrugSupervise
         private void bgWorker_Completed(object sender, RunWorkerCompletedEventArgs e)
         {
             this.Cursor = Cursors.Arrow;
-            if (IsloginSucceed)
+            if (IsLoginSucceed)
             {
                 bool isAutoRun = cbAutoRun.IsChecked.Value;
                 if (IniHelper.Instance.GetBool("public", "IsAutoRun") != isAutoRun)
@@ -153,17 +153,17 @@ namespace DrugSupervise
 
         #region 登陆 CA
         private string lockObj = "locked";
-        private bool LoginMethed1()
+        private bool LoginInDebug()
         {
             string pwd;
-            string text2;
+            string deviceNo;
             int ret;
-            string clientHelloStr2;
-            bool f = true;
+            string clientHello;
+            bool isSucceed = true;
             if (string.IsNullOrEmpty(cardPassword.Trim()))
             {
                 errMessage = "请输入密码！";
-                f = false;
+                isSucceed = false;
             }
             else
             {
@@ -176,45 +176,45 @@ namespace DrugSupervise
                         ret = 0;
                         if (ret == 0)
                         {
-                            text2 = "";
+                            deviceNo = "";
 
                             try
                             {
-                                text2 = "210039659";
-                                if (!string.IsNullOrEmpty(text2) && text2.Length >= 9)
+                                deviceNo = "210039659";
+                                if (!string.IsNullOrEmpty(deviceNo) && deviceNo.Length >= 9)
                                 {
-                                    text2 = text2.Substring(0, 9);
+                                    deviceNo = deviceNo.Substring(0, 9);
                                 }
-                                msg += "  text2:" + text2;
+                                msg += "  deviceNo:" + deviceNo;
                             }
                             catch (Exception ex)
                             {
                                 errMessage = "未插证书或其它错误。错误信息：" + ex.Message;
-                                f = false;
-                                return f;
+                                isSucceed = false;
+                                return isSucceed;
                             }
 
-                            clientHelloStr2 = "";
-                            msg += "  clientHelloStr2:" + clientHelloStr2;
-                            string text3 = sendWorkFlag();
-                            msg += "  text3:" + text3;
-                            string[] array = text3.Split(';');
+                            clientHello = "";
+                            msg += "  clientHello:" + clientHello;
+                            string workFlagResult = sendWorkFlag();
+                            msg += "  workFlagResult:" + workFlagResult;
+                            string[] workFlags = workFlagResult.Split(';');
                             String ssoResult = "";
-                            if (array[1].StartsWith("true"))
+                            if (workFlags[1].StartsWith("true"))
                             {
-                                String clientHelloResult = sendHello(clientHelloStr2);
-                                msg += "  text4:" + clientHelloResult;
+                                String clientHelloResult = sendHello(clientHello);
+                                msg += "  clientHelloResult:" + clientHelloResult;
 
                                 clientHelloResult = clientHelloResult.ToUpper();
-                                String[] strList2 = clientHelloResult.Split(':');
+                                String[] helloReply = clientHelloResult.Split(':');
 
-                                String text5 = strList2[2];
-                                String text6_1 = strList2[4];
+                                String serverHello = helloReply[2];
+                                String serverRandom = helloReply[4];
                             }
                             else
                             {
-                                ssoResult = sendSSO(array[0], text2);
-                                msg += "  text6-2:" + ssoResult;
+                                ssoResult = sendSSO(workFlags[0], deviceNo);
+                                msg += "  ssoResult:" + ssoResult;
                             }
 
                             if (!string.IsNullOrEmpty(ssoResult))
@@ -227,13 +227,13 @@ namespace DrugSupervise
                                 {
                                     errMessage = "登录异常。错误码：" + ssoResult;
                                 }
-                                f = false;
+                                isSucceed = false;
                             }
                             else
                             {
-                                string text7 = sendTicket();
-                                msg += "  text7:" + text7;
-                                if (text7.ToUpper() == "OK")
+                                string ticketResult = sendTicket();
+                                msg += "  ticketResult:" + ticketResult;
+                                if (ticketResult.ToUpper() == "OK")
                                 {
                                     rr = new ReturnResult();
                                     #region login interface
@@ -242,8 +242,8 @@ namespace DrugSupervise
                                     if (rr.retCode != "0")
                                     {
                                         errMessage = "登录获取信息失败。错误码：" + rr.retCode + "\r\n" + rr.retMessage;
-                                        f = false;
-                                        return f;
+                                        isSucceed = false;
+                                        return isSucceed;
                                     }
                                     #endregion
                                     #region user info
@@ -252,8 +252,8 @@ namespace DrugSupervise
                                     if (rr.retCode != "0")
                                     {
                                         errMessage = "登录获取信息失败。错误码：" + rr.retCode;
-                                        f = false;
-                                        return f;
+                                        isSucceed = false;
+                                        return isSucceed;
                                     }
 
                                     if (rr.retCode == "0" && synUserResponse != null)
@@ -272,8 +272,8 @@ namespace DrugSupervise
                                         {
                                             errMessage = "此软件只支持零售企业登陆";
                                             IsDenyLogin = true;
-                                            f = false;
-                                            return f;
+                                            isSucceed = false;
+                                            return isSucceed;
                                         }
 
                                         //EntSeqName  企业名称
@@ -295,34 +295,34 @@ namespace DrugSupervise
                                     }
                                     #endregion
 
-                                    f = true;
+                                    isSucceed = true;
                                 }
                                 else
                                 {
-                                    errMessage = "登录获取信息失败。错误信息：" + text7;
-                                    f = false;
+                                    errMessage = "登录获取信息失败。错误信息：" + ticketResult;
+                                    isSucceed = false;
                                 }
                             }
                         }
                         else
                         {
                             errMessage = "密码错误或登录异常。错误码：" + ret;
-                            f = false;
+                            isSucceed = false;
                         }
                     }
                 }
                 catch (WebException ex_1)
                 {
                     errMessage = "连接服务器错误，请联系技术支持。" + ex_1.Message;
-                    f = false;
+                    isSucceed = false;
                 }
                 catch (Exception ex2)
                 {
                     errMessage = "登陆出现其它异常，请联系技术支持。" + ex2.Message;
-                    f = false;
+                    isSucceed = false;
                 }
             }
-            return f;
+            return isSucceed;
         }
         #endregion
 
@@ -331,10 +331,10 @@ namespace DrugSupervise
         /// 加密狗登录
         /// </summary>
         /// <returns></returns>
-        private bool LoginMethed2()
+        private bool LoginByDongle()
         {
-            int num = caLoginCheck.Open();
-            if (num == 0)
+            int ret = caLoginCheck.Open();
+            if (ret == 0)
             {
                 caLoginCheck.Close();
             }
@@ -352,27 +352,26 @@ namespace DrugSupervise
             }
             else
             {
-                CAManagedDll cAManagedDll = new CAManagedDll();
+                CAManagedDll caManagedDll = new CAManagedDll();
                 try
                 {
-                    cAManagedDll.Open();
-                    string workFlag;
-                    workFlag = cardPassword.Trim();
+                    caManagedDll.Open();
+                    string password = cardPassword.Trim();
 
-                    num = cAManagedDll.Login(workFlag);
-                    if (num != 0)
+                    ret = caManagedDll.Login(password);
+                    if (ret != 0)
                     {
-                        errMessage = "密码错误或登录异常。错误码：" + num;
+                        errMessage = "密码错误或登录异常。错误码：" + ret;
                         return false;
                     }
-                    string text3 = "";
+                    string deviceNo = "";
                     try
                     {
-                        text3 = cAManagedDll.GetCertInfoStr(70);
+                        deviceNo = caManagedDll.GetCertInfoStr(70);
 
-                        if (!string.IsNullOrEmpty(text3) && text3.Length >= 9)
+                        if (!string.IsNullOrEmpty(deviceNo) && deviceNo.Length >= 9)
                         {
-                            text3 = text3.Substring(0, 9);
+                            deviceNo = deviceNo.Substring(0, 9);
                         }
                     }
                     catch (Exception ex)
@@ -380,39 +379,40 @@ namespace DrugSupervise
                         errMessage = "未插加密狗或其它错误。错误信息：" + ex.Message;
                         return false;
                     }
-                    string[] array = sendWorkFlag().Split(';');
+                    string[] workFlags = sendWorkFlag().Split(';');
 
-                    String text5 = "";
-                    if (array[1].StartsWith("true"))//IsUseCa
+                    String clientAuth = "";
+                    string ssoResult;
+                    if (workFlags[1].StartsWith("true"))//IsUseCa
                     {
-                        String text4 = cAManagedDll.GetClientHelloStr();
-                        String[] strList2 = sendHello(text4).ToUpper().Split(':');
-                        text5 = cAManagedDll.GetClientAuthStr(strList2[2]);
-                        text3 = sendSSO(array[0], text5, strList2[4]);
+                        String clientHello = caManagedDll.GetClientHelloStr();
+                        String[] helloReply = sendHello(clientHello).ToUpper().Split(':');
+                        clientAuth = caManagedDll.GetClientAuthStr(helloReply[2]);
+                        ssoResult = sendSSO(workFlags[0], clientAuth, helloReply[4]);
                     }
                     else
                     {
                         
-                        text3 = sendSSO(array[0], text3);
+                        ssoResult = sendSSO(workFlags[0], deviceNo);
                     }
 
-                    if (!string.IsNullOrEmpty(text3))
+                    if (!string.IsNullOrEmpty(ssoResult))
                     {
-                        int length = text3.LastIndexOf(";") + 1;
+                        int length = ssoResult.LastIndexOf(";") + 1;
 
-                        errMessage = text3.Substring(length, text3.Length - length);
+                        errMessage = ssoResult.Substring(length, ssoResult.Length - length);
 
                         if (string.IsNullOrEmpty(errMessage))
                         {
-                            errMessage = "登录异常。错误码：" + text3;
+                            errMessage = "登录异常。错误码：" + ssoResult;
                         }
                         return false;
                     }
 
-                    string text4_ = sendTicket();
-                    if (text4_.ToUpper() != "OK")
+                    string ticketResult = sendTicket();
+                    if (ticketResult.ToUpper() != "OK")
                     {
-                        errMessage = "登录获取信息失败。错误信息：" + text4_;
+                        errMessage = "登录获取信息失败。错误信息：" + ticketResult;
                         return false;
                     }
                     #region query interface
@@ -452,7 +452,7 @@ namespace DrugSupervise
                         Constant.UserName = synUserResponse.OrgName;
                         SysDataSetting.DBName = "xxxx";
                         SysDataSetting.EntType = Setting.EntSeqType;
-                        Setting.SysPassword = workFlag;
+                        Setting.SysPassword = password;
                         Setting.RefEntSeqNo = synUserResponse.RefEntSeqNo;
                         Setting.EntSeqNo = synUserResponse.UserEntInfoId;
                         Setting.EntSeqName = synUserResponse.OrgName;
@@ -483,8 +483,8 @@ namespace DrugSupervise
                 }
                 finally
                 {
-                    cAManagedDll.LoginOut();
-                    cAManagedDll.Close();
+                    caManagedDll.LoginOut();
+                    caManagedDll.Close();
                 }
             }
         }
@@ -552,7 +552,6 @@ namespace DrugSupervise
         private string sendTicket()
         {
             string address = urlCenter + "ssoAction!getUserInfo.action?clientType=4";
-            string str = "";
             HttpWebRequest req = (HttpWebRequest)HttpWebRequest.Create(address);
             req.Method = "GET";
             req.CookieContainer = cookie;

@@ -435,10 +435,8 @@ namespace DrugSupervise.Service
 
             DataEncrypt(entity);
 
-            string txtXMLContent = "";
-
             //序列化实体模型
-            txtXMLContent = DrugSupervise.BLL.Common.XmlSerialize(entity.ObjType);
+            string txtXMLContent = DrugSupervise.BLL.Common.XmlSerialize(entity.ObjType);
 
             //构造服务接口实体模型
             PhoneUploadInBillInfoService uploadInbillInfo = new PhoneUploadInBillInfoService();
@@ -794,7 +792,7 @@ namespace DrugSupervise.Service
                             postService.pageResquest = new DrugSupervise.Entity.Models.PageRequest(1, Setting.PageSize);
 
                             // The acknowledgement's result is not checked.
-                            DrugSupervise.Entity.Models.ReturnResult resultNotice = DrugSupervise.BLL.Common.SaveEntity(postService);
+                            DrugSupervise.BLL.Common.SaveEntity(postService);
                         }
                     }
                 }

@@ -86,7 +86,7 @@ namespace DrugSupervise.Service
             var retObj = (JObject)outStr["retObj"];
             // Batch number, production date and expiry come from the first entry of propertys
             // only; any further entries are ignored.
-            var index = (JObject)retObj["propertys"][0];
+            var property = (JObject)retObj["propertys"][0];
 
             // The response object is cleared and reused for the result; ypmc, jxmc and jldw are
             // not in the platform reply and are always sent as empty strings.
@@ -98,9 +98,9 @@ namespace DrugSupervise.Service
             outStr.Add("sccj", retObj["produceEntName"].ToString());
             outStr.Add("pzwh", retObj["approvalNo"].ToString());
             outStr.Add("jldw", "");
-            outStr.Add("scph", index["produceBatchNo"].ToString());
-            outStr.Add("scrq", index["produceDate"].ToString());
-            outStr.Add("yxqz", index["validEndDate"].ToString());
+            outStr.Add("scph", property["produceBatchNo"].ToString());
+            outStr.Add("scrq", property["produceDate"].ToString());
+            outStr.Add("yxqz", property["validEndDate"].ToString());
             
             // Success is reported as "0" so callers use the same convention as Send rather than
             // the platform's "100".
@@ -124,12 +124,12 @@ namespace DrugSupervise.Service
             if (rr.retCode != "100") { return rr; }
             // The first partner whose name matches exactly, by ordinal comparison, wins; names
             // differing in spacing do not match.
-            foreach (JObject jo1 in (JArray)outStr["resObj"]["entPartnerList"])
+            foreach (JObject partner in (JArray)outStr["resObj"]["entPartnerList"])
             {
-                if (jo1["partnerName"].ToString() == PartnerName)
+                if (partner["partnerName"].ToString() == PartnerName)
                 {
                     rr.retCode = "0";
-                    rr.retMessage = jo1["partnerSeqNo"].ToString();
+                    rr.retMessage = partner["partnerSeqNo"].ToString();
                     return rr;
                 }
             }
